@@ -43,7 +43,7 @@ namespace ZENLEREX.Win.Frm
                 operationState = value;
                 //新增时清空输入
                 if (value == 0)
-                    foreach (TextBox Box in InputPanel.Controls.OfType<TextBox>()) Box.Text = "";
+                    foreach (TextBox Box in InputBoxes) Box.Text = "";
                 OperationStateChange?.Invoke(this, EventArgs.Empty);
             }
         }
@@ -54,12 +54,12 @@ namespace ZENLEREX.Win.Frm
         protected override void OnLoad(EventArgs e)
         {
             //按样式生成输入控件
-            int Top = 20;
+            int InputTop = 20;
             foreach (DataRow Style in CommonFunction.InputControlsStyles(InputControlsStylesCode))
             {
-                InputPanel.Controls.Add(new Label { Text = Style["Caption"].ToString(), Location = new Point(30, Top + 3) });
-                InputPanel.Controls.Add(new TextBox { Name = Style["ColumnCode"].ToString(), Tag = Style, Location = new Point(140, Top), Width = 220 });
-                Top += 32;
+                InputPanel.Controls.Add(new Label { Text = Style["Caption"].ToString(), Location = new Point(30, InputTop + 3) });
+                InputPanel.Controls.Add(new TextBox { Name = Style["ColumnCode"].ToString(), Tag = Style, Location = new Point(140, InputTop), Width = 220 });
+                InputTop += 32;
             }
             base.OnLoad(e);
             if (!IsAllowOperation) Close();
