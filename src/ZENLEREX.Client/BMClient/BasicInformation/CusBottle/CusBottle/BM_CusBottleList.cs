@@ -71,7 +71,7 @@ namespace ZENLEREX.Client.BM
             ((System.ComponentModel.ISupportInitialize)(this.gridQuery1)).BeginInit();
             this.gridQuery1.Name = "gridQuery1";
             ((C1.Win.C1FlexGrid.RowColCollection)(this.gridQuery1.Rows)).Count = 2;
-            this.gridQuery1.DoubleClick += new System.EventHandler(this.gridBaseSetQuery_DoubleClick);
+            this.gridQuery1.DoubleClick += new System.EventHandler(this.gridQuery1_DoubleClick);
             this.toolBarBase.Buttons.AddRange(new System.Windows.Forms.ToolBarButton[] {
             this.BrowseButton,
             this.CopyButton,
@@ -85,7 +85,7 @@ namespace ZENLEREX.Client.BM
             this.ExitButton});
             this.toolBarBase.Name = "toolBarBase";
             this.toolBarBase.Size = new System.Drawing.Size(1152, 43);
-            this.toolBarBase.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.BaseSettoolBar_ButtonClick);
+            this.toolBarBase.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBarBase_ButtonClick);
             this.imageListBase.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageListBase.ImageStream")));
             this.TitleBar.Name = "TitleBar";
             // 
@@ -209,11 +209,11 @@ namespace ZENLEREX.Client.BM
 
         #endregion
         #region 按钮事件函数
-        private void gridBaseSetQuery_DoubleClick(object sender, EventArgs e)
+        private void gridQuery1_DoubleClick(object sender, EventArgs e)
         {	//浏览
             BrowseRowOperation(2, false);
         }
-        private void BaseSettoolBar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
+        private void toolBarBase_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
         {
             if (e.Button.Tag == null)
             {
