@@ -289,29 +289,20 @@ namespace ZENLEREX.Client.BM
         private bool SecurityOperation(Object sender, string KeyString)
         {
             if (KeyString.Trim() == "") return true;
-            string ButtonStr = "";
             switch (KeyString)
             {
                 case "CopyButton":
-                    ButtonStr = "BM_CusBottle_Edit";
-
-                    return CommonFunction.Security(ButtonStr);
+                    return CommonFunction.Security("BM_CusBottle_Edit");
                 case "AddButton":
-                    ButtonStr = "BM_CusBottle_Edit";
-
-                    return CommonFunction.Security(ButtonStr);
+                    return CommonFunction.Security("BM_CusBottle_Edit");
                 case "UpdateButton":
                     if (gridQuery1.Rows.Count == gridQuery1.Rows.Fixed
                         || gridQuery1.Row == gridQuery1.Rows.Fixed - 1) return true;
-                    ButtonStr = "BM_CusBottle_Edit";
-
-                    return CommonFunction.Security(ButtonStr);
+                    return CommonFunction.Security("BM_CusBottle_Edit");
                 case "DelButton":
                     if (gridQuery1.Rows.Count == gridQuery1.Rows.Fixed
                         || gridQuery1.Row == gridQuery1.Rows.Fixed - 1) return true;
-                    ButtonStr = "BM_CusBottle_Edit";
-
-                    return CommonFunction.Security(ButtonStr);
+                    return CommonFunction.Security("BM_CusBottle_Edit");
 
             }
             return true;
