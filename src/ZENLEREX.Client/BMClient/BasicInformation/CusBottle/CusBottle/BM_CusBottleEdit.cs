@@ -188,7 +188,7 @@ namespace ZENLEREX.Client.BM
             if (SaveOperation())
             {
                 if (OperationState == 0)
-                    OperationState = 0;
+                    OperationState = 0; //清空输入，继续新增
                 else
                     Close();
             }
